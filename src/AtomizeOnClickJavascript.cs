@@ -31,172 +31,172 @@ using UnityEngine;
             int index = UnityEngine.Random.Range(0, MaxEffects);
             if ((index == 0))
             {
-                Disintegrate effect7 = new Disintegrate();
-                effect7.Duration = UnityEngine.Random.Range(1f, 5f);
-                effect7.FadeColour = new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
+                Disintegrate effect = new Disintegrate();
+                effect.Duration = UnityEngine.Random.Range(1f, 5f);
+                effect.FadeColour = new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
                 if (combine)
                 {
                     // Combine and Chain return the group to use next, so the result is assigned
                     // back to effectGroup each time.
-                    effectGroup = effectGroup.Combine(effect7);
+                    effectGroup = effectGroup.Combine(effect);
                 }
                 else
                 {
-                    effectGroup = effectGroup.Chain(effect7);
+                    effectGroup = effectGroup.Chain(effect);
                 }
             }
             else
             {
                 if ((index == 1))
                 {
-                    Percolate effect8 = new Percolate();
-                    effect8.PercolationTime = UnityEngine.Random.Range(1f, 4f);
-                    effect8.PercolationSpeed = UnityEngine.Random.Range(0.5f, 4f);
+                    Percolate effect = new Percolate();
+                    effect.PercolationTime = UnityEngine.Random.Range(1f, 4f);
+                    effect.PercolationSpeed = UnityEngine.Random.Range(0.5f, 4f);
                     // The duration is tied to the percolation time. For example, 2.5 s of
                     // percolation gives a 5 s effect.
-                    effect8.Duration = (2 * effect8.PercolationTime);
+                    effect.Duration = (2 * effect.PercolationTime);
                     if (combine)
                     {
-                        effectGroup = effectGroup.Combine(effect8);
+                        effectGroup = effectGroup.Combine(effect);
                     }
                     else
                     {
-                        effectGroup = effectGroup.Chain(effect8);
+                        effectGroup = effectGroup.Chain(effect);
                     }
                 }
                 else
                 {
                     if ((index == 2))
                     {
-                        BreakAndReform effect9 = new BreakAndReform();
-                        effect9.BreakApartSpeed = UnityEngine.Random.Range(1f, 8f);
-                        effect9.BreakPhaseDuration = UnityEngine.Random.Range(1f, 3f);
-                        effect9.ReformPhaseDuration = UnityEngine.Random.Range(1f, 3f);
+                        BreakAndReform effect = new BreakAndReform();
+                        effect.BreakApartSpeed = UnityEngine.Random.Range(1f, 8f);
+                        effect.BreakPhaseDuration = UnityEngine.Random.Range(1f, 3f);
+                        effect.ReformPhaseDuration = UnityEngine.Random.Range(1f, 3f);
                         if (combine)
                         {
-                            effectGroup = effectGroup.Combine(effect9);
+                            effectGroup = effectGroup.Combine(effect);
                         }
                         else
                         {
-                            effectGroup = effectGroup.Chain(effect9);
+                            effectGroup = effectGroup.Chain(effect);
                         }
                     }
                     else
                     {
                         if ((index == 3))
                         {
-                            SwapColours effect10 = new SwapColours();
-                            effect10.Duration = UnityEngine.Random.Range(1f, 4f);
-                            effect10.ColourSwapMode = ColourSwapMode.Both;
+                            SwapColours effect = new SwapColours();
+                            effect.Duration = UnityEngine.Random.Range(1f, 4f);
+                            effect.ColourSwapMode = ColourSwapMode.Both;
                             if (combine)
                             {
-                                effectGroup = effectGroup.Combine(effect10);
+                                effectGroup = effectGroup.Combine(effect);
                             }
                             else
                             {
-                                effectGroup = effectGroup.Chain(effect10);
+                                effectGroup = effectGroup.Chain(effect);
                             }
                         }
                         else
                         {
                             if ((index == 4))
                             {
-                                Pulse effect11 = new Pulse();
-                                effect11.PulseLength = UnityEngine.Random.Range(0.3f, 1f);
-                                effect11.PulseStrength = UnityEngine.Random.Range(0.2f, 0.8f);
+                                Pulse effect = new Pulse();
+                                effect.PulseLength = UnityEngine.Random.Range(0.3f, 1f);
+                                effect.PulseStrength = UnityEngine.Random.Range(0.2f, 0.8f);
                                 // The duration is four pulse lengths. For example, a 0.5 s pulse
                                 // gives 2 s.
-                                effect11.Duration = (4 * effect11.PulseLength);
+                                effect.Duration = (4 * effect.PulseLength);
                                 if (combine)
                                 {
-                                    effectGroup = effectGroup.Combine(effect11);
+                                    effectGroup = effectGroup.Combine(effect);
                                 }
                                 else
                                 {
-                                    effectGroup = effectGroup.Chain(effect11);
+                                    effectGroup = effectGroup.Chain(effect);
                                 }
                             }
                             else
                             {
                                 if ((index == 5))
                                 {
-                                    Vacuum effect12 = new Vacuum();
+                                    Vacuum effect = new Vacuum();
                                     // The point is offset up to 1 unit on each axis from the
                                     // object's position at build time, within a 2×2×2 box.
-                                    effect12.VacuumPoint = new Vector3((transform.position.x + UnityEngine.Random.Range(-1f, 1f)), (transform.position.y + UnityEngine.Random.Range(-1f, 1f)), (transform.position.z + UnityEngine.Random.Range(-1f, 1f)));
-                                    effect12.MoveSpeed = UnityEngine.Random.Range(0.1f, 3f);
-                                    effect12.Duration = 5f;
+                                    effect.VacuumPoint = new Vector3((transform.position.x + UnityEngine.Random.Range(-1f, 1f)), (transform.position.y + UnityEngine.Random.Range(-1f, 1f)), (transform.position.z + UnityEngine.Random.Range(-1f, 1f)));
+                                    effect.MoveSpeed = UnityEngine.Random.Range(0.1f, 3f);
+                                    effect.Duration = 5f;
                                     if (combine)
                                     {
-                                        effectGroup = effectGroup.Combine(effect12);
+                                        effectGroup = effectGroup.Combine(effect);
                                     }
                                     else
                                     {
-                                        effectGroup = effectGroup.Chain(effect12);
+                                        effectGroup = effectGroup.Chain(effect);
                                     }
                                 }
                                 else
                                 {
                                     if ((index == 6))
                                     {
-                                        Warp effect13 = new Warp();
-                                        effect13.WarpTime = UnityEngine.Random.Range(1f, 2f);
+                                        Warp effect = new Warp();
+                                        effect.WarpTime = UnityEngine.Random.Range(1f, 2f);
                                         // The target is chosen the same way, within 1 unit per
                                         // axis of the object's current position.
-                                        effect13.TargetPoint = new Vector3((transform.position.x + UnityEngine.Random.Range(-1f, 1f)), (transform.position.y + UnityEngine.Random.Range(-1f, 1f)), (transform.position.z + UnityEngine.Random.Range(-1f, 1f)));
-                                        effect13.StartScale = UnityEngine.Random.Range(0.5f, 3f);
+                                        effect.TargetPoint = new Vector3((transform.position.x + UnityEngine.Random.Range(-1f, 1f)), (transform.position.y + UnityEngine.Random.Range(-1f, 1f)), (transform.position.z + UnityEngine.Random.Range(-1f, 1f)));
+                                        effect.StartScale = UnityEngine.Random.Range(0.5f, 3f);
                                         if (combine)
                                         {
-                                            effectGroup = effectGroup.Combine(effect13);
+                                            effectGroup = effectGroup.Combine(effect);
                                         }
                                         else
                                         {
-                                            effectGroup = effectGroup.Chain(effect13);
+                                            effectGroup = effectGroup.Chain(effect);
                                         }
                                     }
                                     else
                                     {
                                         if ((index == 7))
                                         {
-                                            Smolder effect14 = new Smolder();
+                                            Smolder effect = new Smolder();
                                             // Converting to Color32 maps each 0 to 1 channel onto
                                             // 0 to 255, so a random value of 0.5 becomes about
                                             // 128.
-                                            effect14.SmolderColour = (Color32)new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
-                                            effect14.BurntColour = (Color32)new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
-                                            effect14.EndColour = Color.clear;
-                                            effect14.SmolderDuration = UnityEngine.Random.Range(0.5f, 2.5f);
-                                            effect14.BurntDuration = UnityEngine.Random.Range(0.5f, 2.5f);
-                                            effect14.Smoothness = UnityEngine.Random.Range(0.1f, 0.9f);
-                                            effect14.DispersionForce = UnityEngine.Random.Range(0f, 4f);
-                                            effect14.SmolderSpeed = UnityEngine.Random.Range(0.1f, 2f);
+                                            effect.SmolderColour = (Color32)new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
+                                            effect.BurntColour = (Color32)new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
+                                            effect.EndColour = Color.clear;
+                                            effect.SmolderDuration = UnityEngine.Random.Range(0.5f, 2.5f);
+                                            effect.BurntDuration = UnityEngine.Random.Range(0.5f, 2.5f);
+                                            effect.Smoothness = UnityEngine.Random.Range(0.1f, 0.9f);
+                                            effect.DispersionForce = UnityEngine.Random.Range(0f, 4f);
+                                            effect.SmolderSpeed = UnityEngine.Random.Range(0.1f, 2f);
                                             // This is a screen-space position in pixels, taken
                                             // when the group is built. When reached from a click,
                                             // that is where the cursor was released.
-                                            effect14.Source = Input.mousePosition;
+                                            effect.Source = Input.mousePosition;
                                             if (combine)
                                             {
-                                                effectGroup = effectGroup.Combine(effect14);
+                                                effectGroup = effectGroup.Combine(effect);
                                             }
                                             else
                                             {
-                                                effectGroup = effectGroup.Chain(effect14);
+                                                effectGroup = effectGroup.Chain(effect);
                                             }
                                         }
                                         else
                                         {
                                             if ((index == 8))
                                             {
-                                                Jiggle effect15 = new Jiggle();
-                                                effect15.Duration = UnityEngine.Random.Range(1f, 4f);
-                                                effect15.Noise = UnityEngine.Random.value;
+                                                Jiggle effect = new Jiggle();
+                                                effect.Duration = UnityEngine.Random.Range(1f, 4f);
+                                                effect.Noise = UnityEngine.Random.value;
                                                 if (combine)
                                                 {
-                                                    effectGroup = effectGroup.Combine(effect15);
+                                                    effectGroup = effectGroup.Combine(effect);
                                                 }
                                                 else
                                                 {
-                                                    effectGroup = effectGroup.Chain(effect15);
+                                                    effectGroup = effectGroup.Chain(effect);
                                                 }
                                             }
                                         }

@@ -23,13 +23,13 @@ using UnityEngine;
         AtomizerEffectGroup effectGroup = Atomizer.CreateEffectGroup();
         // This is decided once per group, so every effect in the group is either combined or
         // chained, never a mix.
-        bool combine = (UnityEngine.Random.value > 0.5);
+        bool combine = UnityEngine.Random.value > 0.5;
         // The integer upper bound is exclusive, so count is 1, 2 or 3.
         int count = UnityEngine.Random.Range(1, 4);
-        for (int i = 0; (i < count); i++)
+        for (int i = 0; i < count; i++)
         {
             int index = UnityEngine.Random.Range(0, MaxEffects);
-            if ((index == 0))
+            if (index == 0)
             {
                 Disintegrate effect = new Disintegrate();
                 effect.Duration = UnityEngine.Random.Range(1f, 5f);
@@ -47,14 +47,14 @@ using UnityEngine;
             }
             else
             {
-                if ((index == 1))
+                if (index == 1)
                 {
                     Percolate effect = new Percolate();
                     effect.PercolationTime = UnityEngine.Random.Range(1f, 4f);
                     effect.PercolationSpeed = UnityEngine.Random.Range(0.5f, 4f);
                     // The duration is tied to the percolation time. For example, 2.5 s of
                     // percolation gives a 5 s effect.
-                    effect.Duration = (2 * effect.PercolationTime);
+                    effect.Duration = 2 * effect.PercolationTime;
                     if (combine)
                     {
                         effectGroup = effectGroup.Combine(effect);
@@ -66,7 +66,7 @@ using UnityEngine;
                 }
                 else
                 {
-                    if ((index == 2))
+                    if (index == 2)
                     {
                         BreakAndReform effect = new BreakAndReform();
                         effect.BreakApartSpeed = UnityEngine.Random.Range(1f, 8f);
@@ -83,7 +83,7 @@ using UnityEngine;
                     }
                     else
                     {
-                        if ((index == 3))
+                        if (index == 3)
                         {
                             SwapColours effect = new SwapColours();
                             effect.Duration = UnityEngine.Random.Range(1f, 4f);
@@ -99,14 +99,14 @@ using UnityEngine;
                         }
                         else
                         {
-                            if ((index == 4))
+                            if (index == 4)
                             {
                                 Pulse effect = new Pulse();
                                 effect.PulseLength = UnityEngine.Random.Range(0.3f, 1f);
                                 effect.PulseStrength = UnityEngine.Random.Range(0.2f, 0.8f);
                                 // The duration is four pulse lengths. For example, a 0.5 s pulse
                                 // gives 2 s.
-                                effect.Duration = (4 * effect.PulseLength);
+                                effect.Duration = 4 * effect.PulseLength;
                                 if (combine)
                                 {
                                     effectGroup = effectGroup.Combine(effect);
@@ -118,12 +118,12 @@ using UnityEngine;
                             }
                             else
                             {
-                                if ((index == 5))
+                                if (index == 5)
                                 {
                                     Vacuum effect = new Vacuum();
                                     // The point is offset up to 1 unit on each axis from the
                                     // object's position at build time, within a 2×2×2 box.
-                                    effect.VacuumPoint = new Vector3((transform.position.x + UnityEngine.Random.Range(-1f, 1f)), (transform.position.y + UnityEngine.Random.Range(-1f, 1f)), (transform.position.z + UnityEngine.Random.Range(-1f, 1f)));
+                                    effect.VacuumPoint = new Vector3(transform.position.x + UnityEngine.Random.Range(-1f, 1f), transform.position.y + UnityEngine.Random.Range(-1f, 1f), transform.position.z + UnityEngine.Random.Range(-1f, 1f));
                                     effect.MoveSpeed = UnityEngine.Random.Range(0.1f, 3f);
                                     effect.Duration = 5f;
                                     if (combine)
@@ -137,13 +137,13 @@ using UnityEngine;
                                 }
                                 else
                                 {
-                                    if ((index == 6))
+                                    if (index == 6)
                                     {
                                         Warp effect = new Warp();
                                         effect.WarpTime = UnityEngine.Random.Range(1f, 2f);
                                         // The target is chosen the same way, within 1 unit per
                                         // axis of the object's current position.
-                                        effect.TargetPoint = new Vector3((transform.position.x + UnityEngine.Random.Range(-1f, 1f)), (transform.position.y + UnityEngine.Random.Range(-1f, 1f)), (transform.position.z + UnityEngine.Random.Range(-1f, 1f)));
+                                        effect.TargetPoint = new Vector3(transform.position.x + UnityEngine.Random.Range(-1f, 1f), transform.position.y + UnityEngine.Random.Range(-1f, 1f), transform.position.z + UnityEngine.Random.Range(-1f, 1f));
                                         effect.StartScale = UnityEngine.Random.Range(0.5f, 3f);
                                         if (combine)
                                         {
@@ -156,7 +156,7 @@ using UnityEngine;
                                     }
                                     else
                                     {
-                                        if ((index == 7))
+                                        if (index == 7)
                                         {
                                             Smolder effect = new Smolder();
                                             // Converting to Color32 maps each 0 to 1 channel onto
@@ -185,7 +185,7 @@ using UnityEngine;
                                         }
                                         else
                                         {
-                                            if ((index == 8))
+                                            if (index == 8)
                                             {
                                                 Jiggle effect = new Jiggle();
                                                 effect.Duration = UnityEngine.Random.Range(1f, 4f);

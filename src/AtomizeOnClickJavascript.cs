@@ -162,8 +162,8 @@ using UnityEngine;
                                             // Converting to Color32 maps each 0 to 1 channel onto
                                             // 0 to 255, so a random value of 0.5 becomes about
                                             // 128.
-                                            effect.SmolderColour = (Color32)new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
-                                            effect.BurntColour = (Color32)new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
+                                            effect.SmolderColour = new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
+                                            effect.BurntColour = new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value);
                                             effect.EndColour = Color.clear;
                                             effect.SmolderDuration = UnityEngine.Random.Range(0.5f, 2.5f);
                                             effect.BurntDuration = UnityEngine.Random.Range(0.5f, 2.5f);

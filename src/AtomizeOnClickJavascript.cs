@@ -1,11 +1,10 @@
-using System;
 using UnityEngine; 
 
 /// <summary>
 /// Clicking the object hides its renderers and plays a random group of Atomizer effects on it.
 /// Finishing the group shows the renderers again.
 /// </summary>
-[System.Serializable] public class AtomizeOnClickJavascript : MonoBehaviour
+public class AtomizeOnClickJavascript : MonoBehaviour
 {
     /// <summary>
     /// Random.Range with ints excludes the upper bound, so 9 lets indices 0 to 8 reach each of the
